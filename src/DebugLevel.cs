@@ -84,8 +84,7 @@ public class DebugLevel : MonoBehaviour
         { return; }
 
         string ll = PlayerPrefs.GetString("UnlockedLevels");
-        // A substring test: a name found anywhere in the stored text counts as already unlocked.
-        if(!ll.Contains(name))
+        if(System.Array.IndexOf(ParsePP(ll), name) < 0)
 		{
 			if(string.Empty != ll)
 			{
