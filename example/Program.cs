@@ -31,7 +31,7 @@ while((line = Console.ReadLine()) != null)
 		Console.WriteLine("level " + Application.loadedLevelName + " at " + Time.time.ToString("0.00", CultureInfo.InvariantCulture) + "s");
 		foreach(var d in Engine.Drawn)
 			Console.WriteLine((d.button ? "button " : "label ") + d.rect + " \"" + d.text.Replace("\n", "\\n") + "\"");
-		foreach(GUIText t in Engine.All<GUIText>().Where(t => t.text != string.Empty))
+		foreach(GUIText t in Engine.All<GUIText>())
 			Console.WriteLine("text " + t.name + " \"" + t.text.Replace("\n", "\\n") + "\"");
 		foreach(OTAnimatingSprite s in Engine.All<OTAnimatingSprite>())
 			Console.WriteLine("sprite " + s.name + " at " + s.transform.position + " scale " + s.transform.localScale
