@@ -26,20 +26,19 @@ public static class Scenes
 	{
 		new GameObject("Controls").AddComponent<EnterToContinue>();
 		Animations("KeyDown", "KeyUp");
-		foreach(string key in new[] { "Left", "Right", "Jump", "Eat" })
-			Sprite(new GameObject("Key" + key), -3 + 2 * System.Array.IndexOf(new[] { "Left", "Right", "Jump", "Eat" }, key), 0)
-				.AddComponent<KeyDown>().m_keyToLookFor = key;
+		string[] keys = { "Left", "Right", "Jump", "Eat" };
+		for(int i = 0; i < keys.Length; i++)
+			Sprite(At("Key" + keys[i], -3 + 2 * i, 0)).AddComponent<KeyDown>().m_keyToLookFor = keys[i];
 	}
 
 	public static void TheApple()
 	{
 		Animations("PlayerIdle", "PlayerWalk", "PlayerJump", "PlayerJumpFall", "PlayerDie", "BubbleIdle", "BubblePop", "WispFly", "TorchFlicker");
 
-		GameObject cam = new GameObject("Main Camera") { tag = "MainCamera" };
-		cam.transform.position = new Vector3(0, 3, -10);
+		GameObject cam = At("Main Camera", 0, 3, -10);
+		cam.tag = "MainCamera";
 		cam.AddComponent<Camera>();
-		GameObject hills = new GameObject("Hills");
-		hills.transform.position = new Vector3(0, 2, 5);
+		GameObject hills = At("Hills", 0, 2, 5);
 		CameraMove move = cam.AddComponent<CameraMove>();
 		move.m_bigSize = 8;
 		move.m_growSpeed = 2;
@@ -57,27 +56,26 @@ public static class Scenes
 		Box("Stump", "Tree", -5, 0.75f, 2, 1.5f);
 		Box("Ledge", "Concrete", -13, 4.75f, 6, 0.5f);
 
-		GameObject spawn = new GameObject("Spawn");
-		spawn.transform.position = new Vector3(0, 1, 0);
+		GameObject spawn = At("Spawn", 0, 1);
 		PlayerSpawner spawner = new GameObject("PlayerSpawner").AddComponent<PlayerSpawner>();
 		spawner.numberLives = 4;
 		spawner.m_spawnLocation = spawn;
 		spawner.m_playerPrefab = Player();
 
-		Sprite(new GameObject("Torch"), -2, 1).AddComponent<PlayAnAnimation>().m_animationName = "TorchFlicker";
+		Sprite(At("Torch", -2, 1)).AddComponent<PlayAnAnimation>().m_animationName = "TorchFlicker";
 		GameObject birds = new GameObject("Birds");
 		birds.AddComponent<AudioSource>();
 		AudioSet set = birds.AddComponent<AudioSet>();
 		set.clips = Clips("birdsong", 3, 1.5f);
 		set.randomDelayRange = 1;
 
-		GameObject bottle = Sprite(Box("Poison", "Untagged", -18, 0.25f, 0.5f, 0.5f, true), -18, 0.25f);
+		GameObject bottle = Sprite(Box("Poison", "Untagged", -18, 0.25f, 0.5f, 0.5f, true));
 		bottle.AddComponent<Renderer>();
 		bottle.AddComponent<AudioSource>();
 		bottle.AddComponent<Poison>().pickupAudio = new AudioClip("pickup", 1);
 
 		// The bubble rises from the ground beside the ledge; its solid top is what the rider stands on.
-		GameObject bubble = Sprite(Box("Bubble", "Bubble", -9, 0.5f, 1, 0.5f), -9, 0.5f);
+		GameObject bubble = Sprite(Box("Bubble", "Bubble", -9, 0.5f, 1, 0.5f));
 		BoxCollider ride = bubble.AddComponent<BoxCollider>();
 		ride.isTrigger = true;
 		ride.center = new Vector3(0, 1, 0);
@@ -106,15 +104,13 @@ public static class Scenes
 
 		Box("Rain", "Untagged", 16, 3, 2, 6, true).AddComponent<Rain>();
 
-		GameObject wisp = Sprite(Box("Wisp", "Untagged", 20, 3, 1, 1, true), 20, 3);
+		GameObject wisp = Sprite(Box("Wisp", "Untagged", 20, 3, 1, 1, true));
 		wisp.AddComponent<AudioSource>();
 		Wisp w = wisp.AddComponent<Wisp>();
 		w.m_speed = 3;
 		w.eatAudio = Clips("wispEat", 2, 1);
-		w.m_destination1 = new GameObject("WispPoint1").transform;
-		w.m_destination1.position = new Vector3(20, 3, 0);
-		w.m_destination2 = new GameObject("WispPoint2").transform;
-		w.m_destination2.position = new Vector3(26, 3, 0);
+		w.m_destination1 = At("WispPoint1", 20, 3).transform;
+		w.m_destination2 = At("WispPoint2", 26, 3).transform;
 
 		LevelEnd end = Box("LevelEnd", "Untagged", 30, 1, 1, 2, true).AddComponent<LevelEnd>();
 		end.m_nextLevel = "default";
@@ -167,17 +163,23 @@ public static class Scenes
 
 	static GameObject Box(string name, string tag, float x, float y, float width, float height, bool trigger = false)
 	{
-		GameObject box = new GameObject(name) { tag = tag };
-		box.transform.position = new Vector3(x, y, 0);
+		GameObject box = At(name, x, y);
+		box.tag = tag;
 		BoxCollider c = box.AddComponent<BoxCollider>();
 		c.size = new Vector3(width, height, 1);
 		c.isTrigger = trigger;
 		return box;
 	}
 
-	static GameObject Sprite(GameObject obj, float x, float y)
+	static GameObject At(string name, float x, float y, float z = 0)
 	{
-		obj.transform.position = new Vector3(x, y, 0);
+		GameObject obj = new GameObject(name);
+		obj.transform.position = new Vector3(x, y, z);
+		return obj;
+	}
+
+	static GameObject Sprite(GameObject obj)
+	{
 		obj.AddComponent<OTAnimatingSprite>();
 		return obj;
 	}

@@ -87,8 +87,10 @@ namespace UnityEngine
 				Vector3 p = transform.position;
 				p[axis] += motion[axis];
 				transform.position = p;
-				foreach(Collider s in solids.Except(inside).Where(Overlaps).ToList())
+				foreach(Collider s in solids.Except(inside))
 				{
+					if(!Overlaps(s))
+						continue;
 					Box(out Vector3 min, out Vector3 max);
 					s.Box(out Vector3 s0, out Vector3 s1);
 					if(axis != 1 && s1.y - min.y <= stepOffset)
