@@ -105,10 +105,11 @@ public class PlayerController : MonoBehaviour
 		
 		// Indexed by EDeathSurface value, so each surface's corpse lands at its enum slot; a
 		// surface missing from m_corpseData leaves a null slot, and a surface whose value is at or
-		// past the array length is skipped in FinishDeath.
+		// past the array length is skipped here and in FinishDeath.
 		m_orderedCorpses = new GameObject[m_corpseData.Length];
 		foreach(CorpseData corpse in m_corpseData)
-			m_orderedCorpses[(int)corpse.m_surface] = corpse.m_associatedCorpse;
+			if((int)corpse.m_surface < m_orderedCorpses.Length)
+				m_orderedCorpses[(int)corpse.m_surface] = corpse.m_associatedCorpse;
 		
 		m_hud = Camera.main.GetComponent<GameHUD>();
 		
@@ -440,7 +441,7 @@ public class PlayerController : MonoBehaviour
 		
 		if(m_dropCorpse)
 		{
-			if((int)m_deathSurface < m_orderedCorpses.Length)
+			if((int)m_deathSurface < m_orderedCorpses.Length && m_orderedCorpses[(int)m_deathSurface] != null)
 			{
 				GameObject obj = Instantiate(m_orderedCorpses[(int)m_deathSurface], transform.position, Quaternion.identity) as GameObject;
 				if(m_hasGrown)

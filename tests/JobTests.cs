@@ -201,6 +201,21 @@ public class JobTests
 	}
 
 	[Fact]
+	public void J07_SurfacesWithoutCorpseDataLeaveNoCorpse()
+	{
+		Begin("TheApple");
+		Run(2);
+		PlayerController prefab = PlayerSpawner.Instance.m_playerPrefab.GetComponent<PlayerController>();
+		prefab.m_corpseData = new[] { prefab.m_corpseData[0], prefab.m_corpseData[2] };
+		Player.Die(PlayerController.EDeathType.eFalling, PlayerController.EDeathSurface.eDirt, false);
+		Run(110);
+		Player.Die(PlayerController.EDeathType.eFalling, PlayerController.EDeathSurface.eAcid);
+		Run(110);
+		Assert.True(Drawn("1 Lives"));
+		Assert.DoesNotContain(Engine.All<Transform>(), t => t.tag == "Corpse");
+	}
+
+	[Fact]
 	public void J08_AcidKillsAndHoldsTheBody()
 	{
 		Begin("TheApple");
