@@ -79,35 +79,32 @@ public class Bubble : MonoBehaviour {
 			// The rider is placed from the bubble's height before this frame's rise.
 			if(m_onController != null && m_pc != null)
 			{
+				Vector3 onVector = m_onController.transform.position;
+				if(m_pc.HasGrown)
 				{
-					Vector3 onVector = m_onController.transform.position;
-					if(m_pc.HasGrown)
-					{
-						// A grown rider's offset is scaled by m_sizeGrow and 0.82.
-						onVector.y = originalY + m_yOffset*m_pc.m_sizeGrow*0.82f;
-					}
-					else
-					{
-						onVector.y = originalY + m_yOffset;
-					}
-					
-					m_onController.transform.position = onVector;
-					
-					// Holding Jump keeps the rider's vertical velocity; otherwise it is cleared
-					// each frame while riding.
-					if(!Input.GetButton("Jump"))
-					{
-						m_pc.ClearVerticalVelocity();
-					}
-				}			
+					// A grown rider's offset is scaled by m_sizeGrow and 0.82.
+					onVector.y = originalY + m_yOffset*m_pc.m_sizeGrow*0.82f;
+				}
+				else
+				{
+					onVector.y = originalY + m_yOffset;
+				}
+				
+				m_onController.transform.position = onVector;
+				
+				// Holding Jump keeps the rider's vertical velocity; otherwise it is cleared
+				// each frame while riding.
+				if(!Input.GetButton("Jump"))
+				{
+					m_pc.ClearVerticalVelocity();
+				}
 			}
 		}
 	}
 	
 	public void AddTraveler(GameObject other)
 	{
-		CharacterController traveler = other.GetComponentInChildren<CharacterController>();			
-		m_onController = traveler;
+		m_onController = other.GetComponentInChildren<CharacterController>();
 		if(m_onController != null)
 		{
 			// Offset from the controller's pivot to its bottom, plus m_verticalOffset. Height 2,
