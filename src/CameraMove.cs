@@ -69,8 +69,7 @@ public class CameraMove : MonoBehaviour {
             }
             if (m_controller && !m_controller.isGrounded)
             {
-                Vector3 target = m_cameraTarget.position;
-                if (target.y < m_lastGroundedY)
+                if (m_cameraTarget.position.y < m_lastGroundedY)
                 {
                     m_targetY = m_cameraTarget.position.y;
                 }
