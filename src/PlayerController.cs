@@ -449,7 +449,7 @@ public class PlayerController : MonoBehaviour
 					if(m_deathSurface == EDeathSurface.eConcrete || m_deathSurface == EDeathSurface.eDirt)
 					{
 						// Only flat-ground corpses are scaled up for a grown player.
-						obj.transform.localScale = new Vector3( obj.transform.localScale.x * m_sizeGrow, obj.transform.localScale.y * m_sizeGrow, transform.localScale.z * 1.0f );
+						obj.transform.localScale = new Vector3( obj.transform.localScale.x * m_sizeGrow, obj.transform.localScale.y * m_sizeGrow, transform.localScale.z );
 					}
 				}
 			}
